@@ -76,6 +76,7 @@ public class jobTests
     public void levelStartAppliesSavedSettings()
     {
         splashScreenScript.shownInfoMessage = 1;
+        CrossPlatformInputManager.SetAxis("Fire2", 1);
         play("money=1500", "visibilityLevel=300", "Level1.toOpenLevel");
         Assert.Equal("1,500", text("money"));
         foreach (GameObject camera in GameObject.FindGameObjectsWithTag("MainCamera"))
@@ -86,6 +87,7 @@ public class jobTests
         Assert.Equal(55, GameObject.Find("Terrain").GetComponent<Terrain>().treeBillboardDistance);
         Assert.Equal(240, GameObject.Find("Terrain").GetComponent<Terrain>().treeDistance);
         Assert.True(CrossPlatformInputManager.AxisExists("Fire2"));
+        Assert.Equal(0, CrossPlatformInputManager.GetAxis("Fire2"));
         Assert.False(bannerShown);
     }
 
