@@ -458,14 +458,17 @@ public class levelController : MonoBehaviour
     {
 
         // create new axes based on axes names we have provided
+        CrossPlatformInputManager.UnRegisterVirtualAxis(vfireName);
         m_buttonFire = new CrossPlatformInputManager.VirtualAxis(vfireName);
         CrossPlatformInputManager.RegisterVirtualAxis(m_buttonFire);
 
         // The button handlers use the literal names "Horizontal" and "Vertical", so these fields
         // must keep those values for the buttons to reach these axes.
+        CrossPlatformInputManager.UnRegisterVirtualAxis(horizontalAxisName);
         m_HorizontalVirtualAxis = new CrossPlatformInputManager.VirtualAxis(horizontalAxisName);
         CrossPlatformInputManager.RegisterVirtualAxis(m_HorizontalVirtualAxis);
 
+        CrossPlatformInputManager.UnRegisterVirtualAxis(verticalAxisName);
         m_VerticalVirtualAxis = new CrossPlatformInputManager.VirtualAxis(verticalAxisName);
         CrossPlatformInputManager.RegisterVirtualAxis(m_VerticalVirtualAxis);
 

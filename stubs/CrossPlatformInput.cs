@@ -19,10 +19,20 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         static Dictionary<string, VirtualAxis> axes = new Dictionary<string, VirtualAxis>();
 
-        // Registering a name again replaces its axis.
+        // A name that is registered already is refused with an error, and its old axis stays.
         public static void RegisterVirtualAxis(VirtualAxis axis)
         {
-            axes[axis.name] = axis;
+            if (AxisExists(axis.name))
+            {
+                UnityEngine.Debug.Log("Error: there is already a virtual axis named " + axis.name);
+                return;
+            }
+            axes.Add(axis.name, axis);
+        }
+
+        public static void UnRegisterVirtualAxis(string name)
+        {
+            axes.Remove(name);
         }
 
         public static bool AxisExists(string name)

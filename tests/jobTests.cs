@@ -128,9 +128,11 @@ public class jobTests
     [Fact]
     public void restartReloadsTheLevelAndQuitReturns()
     {
-        string output = play("Level2=1", "Level2.toOpenLevel", "levelInfo.hideInfoDialogue", "escape", "levelController.restartGame");
+        string output = play("Level2=1", "Level2.toOpenLevel", "levelInfo.hideInfoDialogue", "levelController.changeCamera", "escape", "levelController.restartGame");
         Assert.Contains("loadingImage: shown", output.Substring(output.IndexOf("> levelController.restartGame")));
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain("already a virtual axis", output);
+        Assert.Equal(0, CrossPlatformInputManager.GetAxis("Fire2"));
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, AudioListener.volume);
         Assert.False(shows("pauseMenu"));
