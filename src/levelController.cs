@@ -63,7 +63,7 @@ public class levelController : MonoBehaviour
 
     //Controll settings
     //1 - tilt controlls; 2 - wheel controlls
-    private int tiltControlsActive;
+    private int gamepadLayout;
     private CrossPlatformInputManager.VirtualAxis m_buttonFire;
     private CrossPlatformInputManager.VirtualAxis m_HorizontalVirtualAxis;
     private CrossPlatformInputManager.VirtualAxis m_VerticalVirtualAxis;
@@ -93,7 +93,7 @@ public class levelController : MonoBehaviour
         }
         // 1 is tilt and 2 is wheel; 0 or any other value keeps the touch layout active in the
         // scene.
-        tiltControlsActive = (PlayerPrefs.GetInt("gamepadLayout", 0));
+        gamepadLayout = (PlayerPrefs.GetInt("gamepadLayout", 0));
         //Loading money amount from settings
         money = PlayerPrefs.GetInt("money", 0);
         moneyText.text = money.ToString("N0");
@@ -124,7 +124,7 @@ public class levelController : MonoBehaviour
             print("No ads initialized");
 
         }
-        if (tiltControlsActive == 1)
+        if (gamepadLayout == 1)
         {
             touchControlls.SetActive(false);
             tiltControlls.SetActive(true);
@@ -133,7 +133,7 @@ public class levelController : MonoBehaviour
             tiltMultiplyer = (PlayerPrefs.GetFloat("tiltSensitivityLevel", 1));
 
         }
-        else if (tiltControlsActive == 2)
+        else if (gamepadLayout == 2)
         {
             touchControlls.SetActive(false);
             tiltControlls.SetActive(false);
@@ -171,7 +171,7 @@ public class levelController : MonoBehaviour
             //Toggle pause menu with escape
             showPauseMenu();
         }
-        if (tiltControlsActive == 1)
+        if (gamepadLayout == 1)
         {
             // Overwrites Horizontal every frame. For example, an acceleration.x of 0.3 with
             // sensitivity 2 gives 0.6.
