@@ -93,7 +93,7 @@ public class levelController : MonoBehaviour
         }
         // 1 is tilt and 2 is wheel; 0 or any other value keeps the touch layout active in the
         // scene.
-        gamepadLayout = (PlayerPrefs.GetInt("gamepadLayout", 0));
+        gamepadLayout = PlayerPrefs.GetInt("gamepadLayout", 0);
         //Loading money amount from settings
         money = PlayerPrefs.GetInt("money", 0);
         moneyText.text = money.ToString("N0");
@@ -130,7 +130,7 @@ public class levelController : MonoBehaviour
             tiltControlls.SetActive(true);
             wheelControlls.SetActive(false);
             // Only the tilt layout reads a sensitivity; the other layouts keep a multiplier of 1.
-            tiltMultiplyer = (PlayerPrefs.GetFloat("tiltSensitivityLevel", 1));
+            tiltMultiplyer = PlayerPrefs.GetFloat("tiltSensitivityLevel", 1);
 
         }
         else if (gamepadLayout == 2)
@@ -242,7 +242,7 @@ public class levelController : MonoBehaviour
         Resources.UnloadUnusedAssets();
         // LoadScene completes on the next frame, so the lines below still act on this scene's
         // objects.
-        SceneManager.LoadScene((SceneManager.GetActiveScene()).buildIndex);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         pauseMenu.SetActive(false);
         failedMenu.SetActive(false);
         try
