@@ -154,7 +154,7 @@ public static class unityHost
             levelButtonController select = add("levelSelect").AddComponent<levelButtonController>();
             select.loadingImage = add("loadingImage", false);
             select.levelButtons = new Button[3];
-            for (int n = 1; n <= 3; n++)
+            for (int n = 1; n <= select.levelButtons.Length; n++)
             {
                 GameObject button = add("Level" + n);
                 select.levelButtons[n - 1] = button.AddComponent<Button>();
@@ -169,7 +169,7 @@ public static class unityHost
         {
             playerScript player = add("player").AddComponent<playerScript>();
             player.allTrucks = new GameObject[5];
-            for (int k = 0; k < 5; k++)
+            for (int k = 0; k < player.allTrucks.Length; k++)
             {
                 player.allTrucks[k] = add(k == 4 ? "bus" : "truck" + k);
                 player.allTrucks[k].tag = "Player";
