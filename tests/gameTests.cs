@@ -9,10 +9,11 @@ using Xunit;
 // The engine's state is static, as in Unity, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Plays the game through the start in example/: one test a job, then the branches they rest on.
-public class jobTests
+// Plays the game through the start in example/: one test for each thing it does, then the branches
+// they rest on.
+public class gameTests
 {
-    public jobTests()
+    public gameTests()
     {
         PlayerPrefs.DeleteAll();
         Time.timeScale = 1;
@@ -196,7 +197,7 @@ public class jobTests
     }
 
     [Fact]
-    public void bannerIsMadeAtStartAndJobsGoOnWithoutOne()
+    public void bannerIsMadeAtStartAndTheGameGoesOnWithoutOne()
     {
         play();
         Assert.True(bannerShown);
